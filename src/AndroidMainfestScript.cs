@@ -1,0 +1,178 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+
+public class AndroidMainfestScript
+{
+    public bool islandscape = AndroidMainfestConfig.islandscape;
+
+    public string companeName = AndroidMainfestConfig.companeName;
+
+    public string productName = AndroidMainfestConfig.productName;
+
+    public string packageName = AndroidMainfestConfig.packageName;
+
+    public string umentKey = AndroidMainfestConfig.umentKey;
+    public string chinese_productName = AndroidMainfestConfig.chinese_productName;
+
+    public string chinese_packageName = AndroidMainfestConfig.chinese_packageName;
+
+    public string chinese_umentKey = AndroidMainfestConfig.chinese_umentKey;
+    private static AndroidMainfestScript _instance;
+    public static AndroidMainfestScript getInstance()
+    {
+        if (_instance == null)
+        {
+            _instance = new AndroidMainfestScript();
+        }
+
+        return _instance;
+    }
+    /// <summary>
+    /// Paths use backslashes and the working directory, so this expects a Windows editor started at
+    /// the project root.
+    /// </summary>
+    string fpath = System.Environment.CurrentDirectory + "\\Assets\\Plugins\\Android\\AndroidManifest.xml";
+
+    string fpath1 = System.Environment.CurrentDirectory + "\\ProjectSettings\\ProjectSettings.asset";
+    public void Start()
+    {
+    }
+    /// <summary>
+    ///  &lt;meta-data android:name="UMENG_APPKEY"
+    ///     android:value = "YOUR_UMENG_APPKEY"/&gt;
+    ///   &lt;string name = "Take a test">Take a test&lt;/string&gt;
+    ///    
+    /// </summary>
+    /// <param name="packageName"></param>
+    /// <param name="umentKey"></param>
+    public void init_pkg_value(string packageName, string umentKey)
+    {
+        // Every manifest line containing the key gets the text between android:value=" and the
+        // next quote replaced.
+        ReplaceValue(fpath, "Package_Name", "android:value=\"", "\"", packageName);
+
+        ReplaceValue(fpath, "UMENG_APPKEY", "android:value=\"", "\"", umentKey);
+
+        if (islandscape)
+        {
+            // Replaces the first quoted value after the attribute name on each matching line.
+            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "landscape");
+        }
+        else
+        {
+            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "portrait");
+        }
+    }
+
+    public void init_pkg_value1(string gamename, string company, string pacakagename)
+    {
+        // Edits ProjectSettings.asset as text by replacing everything after ": " on matching
+        // lines.
+        ReplaceValue1(fpath1, "companyName", ": ", company);
+
+        ReplaceValue1(fpath1, "productName", ": ", gamename);
+        // The leading spaces narrow the match to the indented per-platform entry.
+        ReplaceValue1(fpath1, "    Android:", ": ", pacakagename);
+
+        // Version name and code are reset to 1.0 and 1 on every run.
+        ReplaceValue1(fpath1, "bundleVersion", ": ", "1.0");
+
+        ReplaceValue1(fpath1, "AndroidBundleVersionCode", ": ", "1");
+    }
+
+    ///  &lt;meta-data android:name="UMENG_APPKEY"
+    ///     android:value = "YOUR_UMENG_APPKEY"/&gt;  
+    ///   &lt;string name = "Take a test">Take a test&lt;/string&gt;  
+    public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpconent)
+    {
+        MonoBehaviour.print(rpconent);
+        string path = fpath;
+        // Does nothing if the file is missing; otherwise the whole file is read and written back.
+        if (File.Exists(path))
+        {
+            string[] lines = File.ReadAllLines(path);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                if (lines[i].Contains(bjStr))
+                {
+                    lines[i] = replace(lines[i], bjStr, bfStr, afStr, rpconent);
+                }
+            }
+            File.WriteAllLines(path, lines);
+        }
+    }
+
+
+
+    public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpconent)
+    {
+        MonoBehaviour.print(rpconent);
+        string path = fpath;
+        string lastContainer = "";
+        if (File.Exists(path))
+        {
+            string[] lines = File.ReadAllLines(path);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                if (lines[i].Contains(bjStr))
+                {
+                    // Case-insensitive split on the separator; fgf is treated as a regular
+                    // expression.
+                    string[] sp = Regex.Split(lines[i], fgf, RegexOptions.IgnoreCase);
+
+                    if (sp.Length > 1)
+                    {
+                        // An Android entry directly under applicationIdentifier is the package id;
+                        // other matches use the same replace.
+                        if (sp[0].Equals("    Android") && lastContainer.Contains("applicationIdentifier"))
+                        {
+                            // String.Replace swaps every occurrence of the old value on the line,
+                            // not only the part after the separator.
+                            lines[i] = lines[i].Replace(sp[1], rpconent);
+                        }
+                        else
+                        {
+                            if (lines[i] != "")
+                            {
+                                lines[i] = lines[i].Replace(sp[1], rpconent);
+                            }
+                        }
+                    }
+
+                }
+                // The previous line, already edited, gives the context for the next check.
+                lastContainer = lines[i];
+            }
+
+            File.WriteAllLines(path, lines);
+        }
+    }
+
+
+
+    /// <summary>
+    /// Rebuilds the line as prefix, bjStr through bfStr, new value, then afStr and the rest; if any
+    /// marker is missing IndexOf gives -1 and Substring throws.
+    /// </summary>
+    public string replace(string totalStr, string bjStr, string bfStr, string afStr, string rpconent)
+    {
+        int startindex = totalStr.IndexOf(bjStr);
+        string totalStrBf = totalStr.Substring(0, startindex);
+        string topackage = totalStr.Substring(startindex, totalStr.Length - startindex);
+
+        int startbfindx = topackage.IndexOf(bfStr);
+        string bfstr = topackage.Substring(0, startbfindx + bfStr.Length);
+        string topackage1 = topackage.Substring(startbfindx + bfStr.Length, topackage.Length - (startbfindx + bfStr.Length));
+        int startafindx = topackage1.IndexOf(afStr);
+        string packagename = topackage1.Substring(0, startafindx);
+        packagename = rpconent;
+        string resttstr = topackage1.Substring(startafindx, topackage1.Length - startafindx);
+        return totalStrBf + bfstr + packagename + resttstr;
+    }
+
+
+
+
+}
