@@ -29,13 +29,9 @@ public class AndroidMainfestScript
 
         return _instance;
     }
-    /// <summary>
-    /// Paths use backslashes and the working directory, so this expects a Windows editor started at
-    /// the project root.
-    /// </summary>
-    string fpath = System.Environment.CurrentDirectory + "\\Assets\\Plugins\\Android\\AndroidManifest.xml";
+    string fpath = Path.Combine(System.Environment.CurrentDirectory, "Assets", "Plugins", "Android", "AndroidManifest.xml");
 
-    string fpath1 = System.Environment.CurrentDirectory + "\\ProjectSettings\\ProjectSettings.asset";
+    string fpath1 = Path.Combine(System.Environment.CurrentDirectory, "ProjectSettings", "ProjectSettings.asset");
     public void Start()
     {
     }

@@ -51,7 +51,7 @@ public class ScopeController : MonoBehaviour
 
             // A right click destroys only an object on CharacterLayer that has a
             // CharactesrController.
-            if (Input.GetMouseButtonDown(1) && Physics.Raycast(transform.position, Vector3.forward, out hit, Mathf.Infinity, CharacterLayer))
+            if (Input.GetMouseButtonDown(1) && Physics.Raycast(transform.position, transform.forward, out hit, Mathf.Infinity, CharacterLayer))
             {
                 if (hit.transform.gameObject.GetComponent<CharactesrController>() != null)
                 {
