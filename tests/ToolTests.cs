@@ -9,15 +9,16 @@ using Xunit;
 public class ToolTests : Play
 {
     [Theory]
-    [InlineData("zh_CN.UTF-8", "失败", "再试一次")]
-    [InlineData("en_US.UTF-8", "Failed", "Try again")]
-    public void J12_MenusFollowTheDeviceLanguage(string lang, string title, string button)
+    [InlineData("zh_CN.UTF-8", "Title", "Title EN", "失败", "再试一次")]
+    [InlineData("en_US.UTF-8", "Title EN", "Title", "Failed", "Try again")]
+    public void J12_MenusFollowTheDeviceLanguage(string lang, string shown, string hidden, string title, string button)
     {
         Environment.SetEnvironmentVariable("LANG", lang);
         Launch();
         Miss();
         Command("wait 1.6");
-        Assert.Equal(title, (GameObject.Find("Title") ?? GameObject.Find("Title EN")).GetComponent<Text>().text);
+        Assert.Equal(title, GameObject.Find(shown).GetComponent<Text>().text);
+        Assert.False(Shows(hidden));
         Text label = GameObject.Find("Button").GetComponent<Text>();
         Assert.Equal(button, label.text);
         Assert.Equal(lang.StartsWith("en"), label.font == LanguageManager._instance.font);
