@@ -70,8 +70,10 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Live() =>
-            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.awoken).ToList();
+        /// <summary>The components of type T on active objects, in creation order.</summary>
+        internal static IEnumerable<T> Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
+
+        static List<MonoBehaviour> Live() => Active<MonoBehaviour>().Where(b => b.awoken).ToList();
 
         static bool Runs(MonoBehaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
 

@@ -55,7 +55,7 @@ namespace UnityEngine
         internal static readonly HashSet<(Collider a, Collider b)> contacts = new HashSet<(Collider, Collider)>();
 
         static List<Collider> Active() =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            Engine.Active<Collider>().Where(c => c.enabled).ToList();
 
         /// <summary>Nearest enabled collider of an active object whose layer is in the mask.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -93,7 +93,7 @@ namespace UnityEngine
         {
             float dt = Time.deltaTime;
             List<Collider> all = Active();
-            foreach (Rigidbody rb in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()).Where(r => !r.isKinematic).ToList())
+            foreach (Rigidbody rb in Engine.Active<Rigidbody>().Where(r => !r.isKinematic).ToList())
             {
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 Vector3 p = rb.transform.position + rb.velocity * dt;

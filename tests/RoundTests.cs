@@ -188,12 +188,12 @@ public class RoundTests : Play
             loser = Character("loser");
         }
         Command("wait 2");
-        int[] steps() => Program.Characters().Where(c => c.state == "running").Select(c => c.character.GetComponent<RacerController>().StepIndex).ToArray();
-        int[] halted = steps();
+        int[] Steps() => Program.Characters().Where(c => c.state == "running").Select(c => c.character.GetComponent<RacerController>().StepIndex).ToArray();
+        int[] halted = Steps();
         Command("wait 3");
-        Assert.Equal(halted, steps());
+        Assert.Equal(halted, Steps());
         Shoot(loser);
         Command("wait 3");
-        Assert.NotEqual(halted, steps());
+        Assert.NotEqual(halted, Steps());
     }
 }
