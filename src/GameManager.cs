@@ -156,7 +156,7 @@ public class GameManager : MonoBehaviour
             if (CharactersParent.childCount > 0)
             {
                 // The int Random.Range excludes its upper bound. More than 10 characters gives 2–4
-                // losers; otherwise it gives 2–3.
+                // losers; otherwise it gives 2–3. It is capped at the characters left.
                 if (CharactersParent.childCount > 10)
                 {
                     RandomCount = Random.Range(2, 5);
@@ -166,6 +166,7 @@ public class GameManager : MonoBehaviour
                 {
                     RandomCount = Random.Range(2, 4);
                 }
+                RandomCount = Mathf.Min(RandomCount, CharactersParent.childCount);
                 
                 LosersTotal.text = RandomCount.ToString();
                 RemainingWindow.SetActive(true);

@@ -95,6 +95,7 @@ namespace UnityEngine
     {
         public const float Infinity = float.PositiveInfinity;
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
+        public static int Min(int a, int b) => Math.Min(a, b);
     }
 
     public static class Random

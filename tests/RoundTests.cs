@@ -176,6 +176,20 @@ public class RoundTests : Play
     }
 
     [Fact]
+    public void ARedPhaseWithFewerRunnersLeftThanItDrawsMarksThoseLeft()
+    {
+        Launch();
+        for (int i = 2; i <= 12; i++) Object.Destroy(GameObject.Find("Runner " + i));
+        Command("click start");
+        Command("wait 5");
+        GameManager round = Object.FindObjectOfType<GameManager>();
+        Assert.True(round.RedLight);
+        Assert.Equal(1, round.LosersCount);
+        Assert.Equal("1", round.LosersTotal.text);
+        Assert.Equal("Runner 1", Character("loser").name);
+    }
+
+    [Fact]
     public void ABridgeLoserHaltsEveryRacerUntilShot()
     {
         Random.InitState(2);
