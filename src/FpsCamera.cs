@@ -140,10 +140,11 @@ public class FpsCamera : MonoBehaviour
         }
     }
     /// <summary>
-    /// Hides wangmei and resumes the time paused by ad().
+    /// Hides wangmei, cancels a pending ad() and resumes the time it paused.
     /// </summary>
     public void yinchang()
     {
+        CancelInvoke("ad");
         wangmei.SetActive(false);
         print("===isui 222==="+isUI);
         Time.timeScale = 1;

@@ -142,11 +142,12 @@ public class SniperController_3 : MonoBehaviour
 
     }
     /// <summary>
-    /// Undoes ad(): restores time scale 1 and hides the panel; it is only reachable by name, as
-    /// from a UI event.
+    /// Undoes ad(), or cancels it while pending: restores time scale 1 and hides the panel; it is
+    /// only reachable by name, as from a UI event.
     /// </summary>
     void yinchang()
     {
+        CancelInvoke("ad");
         Time.timeScale = 1;
         wangmei.SetActive(false);
     }

@@ -163,6 +163,7 @@ public class SniperGameplay_2 : MonoBehaviour
 
     public void yinchang()
     {
+        CancelInvoke("ad");
         wangmei.SetActive(false);
         isUI = false;
         print("===isui 222==="+isUI);

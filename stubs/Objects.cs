@@ -137,6 +137,9 @@ namespace UnityEngine
         /// <summary>Calls the method by name, of any visibility, time scaled seconds later.</summary>
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Call { owner = this, method = methodName, at = Engine.clock + time });
 
+        /// <summary>Drops this behaviour's pending Invokes of that method.</summary>
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(c => c.owner == this && c.method == methodName);
+
         /// <summary>Runs to the first yield at once; the loop resumes it.</summary>
         public void StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
     }

@@ -80,8 +80,8 @@ public class RoundTests : Play
         Assert.Equal(2, PlayerPrefs.GetInt("Day"));
     }
 
-    [Fact]
-    public void J6_FifthLoserShotShowsPerfectAndPausesUntilClosed()
+    /// <summary>Starts the red-light round and shoots five losers on red.</summary>
+    static void ShootFiveLosers()
     {
         Launch();
         Command("click start");
@@ -94,9 +94,25 @@ public class RoundTests : Play
             if (++shot < 5) Command("wait 1.1");
         }
         Assert.True(Shows("wangmei"));
+    }
+
+    [Fact]
+    public void J6_FifthLoserShotShowsPerfectAndPausesUntilClosed()
+    {
+        ShootFiveLosers();
         Command("wait 1.1");
         Assert.Equal(0, Time.timeScale);
         Command("click close");
+        Assert.False(Shows("wangmei"));
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void ClosingThePerfectPanelBeforeItsAdLeavesTheGameRunning()
+    {
+        ShootFiveLosers();
+        Command("click close");
+        Command("wait 3");
         Assert.False(Shows("wangmei"));
         Assert.Equal(1, Time.timeScale);
     }
