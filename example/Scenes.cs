@@ -156,7 +156,7 @@ public static class Scenes
         Obj("MoreGames", adCanvas).AddComponent<ADGGType>();
         Obj("Loading").AddComponent<loadingEnable>();
 
-        Rig rig = Common(collectText, 1, -90, "Gameplay2", false);
+        Rig rig = Common(collectText, 15, -90, "Gameplay2", false);
         GameManager gm = Obj("GameManager").AddComponent<GameManager>();
         Menus(rig, gm);
         gm.DollSoundAS = gm.gameObject.AddComponent<AudioSource>();
@@ -206,7 +206,7 @@ public static class Scenes
 
     static void Gameplay2(bool collectText)
     {
-        Rig rig = Common(collectText, 3, -20, "Gameplay3", false);
+        Rig rig = Common(collectText, 20, -20, "Gameplay3", false);
         GameManager_2 gm = Obj("GameManager").AddComponent<GameManager_2>();
         Menus(rig, gm);
         gm.cam = rig.camera.GetComponent<Camera>();
