@@ -171,7 +171,6 @@ public static class Scenes
         gm.RemainingLosers = Label("RemainingLosers", gm.RemainingWindow.transform, "0");
 
         gm.CharactersParent = Obj("CharactersParent").transform;
-        gm.CharactersParent.gameObject.AddComponent<CharactersParent>();
         for (int i = 0; i < 12; i++)
         {
             GameObject go = Character("Runner " + (i + 1), gm.CharactersParent, -11 + 2 * i, 40, 1.5f);
@@ -231,6 +230,7 @@ public static class Scenes
         gm.finalPos = final.transform;
 
         Transform racers = Obj("Racers").transform;
+        racers.gameObject.AddComponent<CharactersParent>();
         for (int i = 0; i < 6; i++)
         {
             GameObject go = Character("Racer " + (i + 1), racers, 0, -8, 0.8f, i == 0);

@@ -206,6 +206,17 @@ public class RoundTests : Play
     }
 
     [Fact]
+    public void ARacerShotOnTheFirstRowLetsTheNextRacerWin()
+    {
+        Random.InitState(3);
+        Launch(2);
+        Assert.Equal("won", PlayRound());
+        RacerController first = GameObject.Find("Racer 1").GetComponent<RacerController>();
+        Assert.True(first.Dead);
+        Assert.Equal(0, first.StepIndex);
+    }
+
+    [Fact]
     public void ABridgeLoserHaltsEveryRacerUntilShot()
     {
         Random.InitState(2);
