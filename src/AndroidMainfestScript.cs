@@ -121,14 +121,14 @@ public class AndroidMainfestScript
                     if (sp.Length > 1)
                     {
                         // An Android entry directly under applicationIdentifier is the package id;
-                        // other matches use the same replace.
+                        // other Android entries are left alone, other matches use the same replace.
                         if (sp[0].Equals("    Android") && lastContainer.Contains("applicationIdentifier"))
                         {
                             // String.Replace swaps every occurrence of the old value on the line,
                             // not only the part after the separator.
                             lines[i] = lines[i].Replace(sp[1], rpconent);
                         }
-                        else
+                        else if (!sp[0].Trim().Equals("Android"))
                         {
                             if (lines[i] != "")
                             {

@@ -84,14 +84,15 @@ public class SniperController_3 : MonoBehaviour
                 {
                     if (hit.transform.gameObject != null)
                     {
-                        // Reparenting and retagging to "Player" take the hit character out of its
-                        // group; the ray still tests only CharacterLayer.
+                        // Reparenting, retagging to "Player" and disabling the collider take the hit
+                        // character out of play, so a later shot cannot hit it again.
                         hit.transform.gameObject.transform.SetParent(gameManager.transform);
                         hit.transform.gameObject.GetComponent<Character_Gameplay_3>().hitEffect.Play();
                         hit.transform.gameObject.GetComponent<Character_Gameplay_3>().outLine.enabled = false;
                         hit.transform.gameObject.GetComponent<Character_Gameplay_3>().Dead = true;
                         hit.transform.gameObject.GetComponent<Character_Gameplay_3>().animator.SetBool("Dying", true);
                         hit.transform.gameObject.transform.tag = "Player";
+                        hit.transform.gameObject.GetComponent<Collider>().enabled = false;
 
                         if (hit.transform.gameObject.GetComponent<Character_Gameplay_3>().Loser)
                         {

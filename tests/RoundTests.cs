@@ -66,6 +66,22 @@ public class RoundTests : Play
     }
 
     [Fact]
+    public void AShotCrowdMemberIsOutOfPlay()
+    {
+        Launch(3);
+        Command("click start");
+        GameObject loser = null;
+        while ((loser = Character("loser")) == null) Command("wait 0.5");
+        Shoot(loser);
+        Command("wait 1.1");
+        GameManager_3 round = Object.FindObjectOfType<GameManager_3>();
+        Assert.Equal(0, round.LosersCount);
+        Shoot(loser);
+        Assert.Equal(0, round.LosersCount);
+        Assert.True(round.Failed);
+    }
+
+    [Fact]
     public void J5_SavedLevelPicksTheSceneAndTheVideoGoesOnToTheNextDay()
     {
         PlayerPrefs.SetInt("Day", 1);

@@ -64,6 +64,8 @@ public class ToolTests : Play
             "    Android: old.name",
             "  bundleVersion: 2.3",
             "  AndroidBundleVersionCode: 7",
+            "  scriptingBackend:",
+            "    Android: 1",
         });
         Command("manifest");
         Assert.Equal(new[]
@@ -80,6 +82,8 @@ public class ToolTests : Play
             "    Android: com.misatra.fyss",
             "  bundleVersion: 1.0",
             "  AndroidBundleVersionCode: 1",
+            "  scriptingBackend:",
+            "    Android: 1",
         }, File.ReadAllLines(settings));
     }
 
