@@ -266,13 +266,14 @@ public class ADManager : MonoBehaviour
     ADCallback adcallback;
     int ADIndex = 0;
     /// <summary>
-    /// Index form: the reward goes to the ADCallback with this index, and action is cleared so it
-    /// does not win instead.
+    /// Index form: the reward goes to the ADCallback with this index, and action and falsecb are
+    /// cleared so an earlier request's handlers do not run for this one.
     /// </summary>
     public void showVideo(ADCallback adc, int index)
     {
 
         action = null;
+        falsecb = null;
         print("==showVideo==");
         ADIndex = index;
         adcallback = adc;
@@ -318,6 +319,7 @@ public class ADManager : MonoBehaviour
     public void showVideo(System.Action action1, System.Action falsecb = null)
     {
 
+        adcallback = null;
         action = action1;
         this.falsecb = falsecb;
         if (ggtype == 0)
@@ -425,8 +427,8 @@ public class ADManager : MonoBehaviour
     {
         print("==onVideoFailed==");
 
-        // Both callback kinds are invoked; falsecb stays set after it runs and fires again on
-        // later failures.
+        // Both callback kinds are checked; each request clears the other kind, so only the
+        // current request's handler runs.
         if (adcallback != null)
         {
             adcallback.onVideoFailed(ADIndex);

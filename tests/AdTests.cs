@@ -94,14 +94,19 @@ public class AdTests : Play
     }
 
     [Fact]
-    public void AFailedOrClosedVideoRunsBothKindsOfHandler()
+    public void AFailedOrClosedVideoRunsOnlyTheCurrentRequestsHandlerOfEitherKind()
     {
         Launch();
         Recorder recorder = new Recorder();
         int failures = 0;
-        ADManager._instance.showVideo(recorder, 3);
         ADManager._instance.showVideo(() => { }, () => failures++);
         Command("android onVideoFailed");
+        ADManager._instance.showVideo(recorder, 3);
+        Command("android onVideoFailed");
+        Command("android onVideoClose");
+        Assert.Equal(new[] { "failed 3", "close 3" }, recorder.events);
+        Assert.Equal(1, failures);
+        ADManager._instance.showVideo(() => { }, () => failures++);
         Command("android onVideoClose");
         Assert.Equal(new[] { "failed 3", "close 3" }, recorder.events);
         Assert.Equal(2, failures);
