@@ -187,18 +187,18 @@ public class ADManager : MonoBehaviour
         }
 
 
-        // Keys are copied so entries can be removed while looping; after a removal the loop bound
-        // shrinks and index i skips the next key.
+        // Keys are copied so entries can be removed while looping; an entry is removed before its
+        // callback runs, so the callback can set the same timeout again.
         List<System.Action> keys = new List<System.Action>(times.Keys);
-        for (int i = 0; i < times.Count; i++)
+        for (int i = 0; i < keys.Count; i++)
         {
             System.Action k = keys[i];
             float x = times[keys[i]];
             times[k] -= Time.unscaledDeltaTime;
             if (times[keys[i]] <= 0)
             {
-                keys[i]();
                 times.Remove(keys[i]);
+                keys[i]();
             }
         }
     }

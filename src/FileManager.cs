@@ -38,8 +38,8 @@ public class FileManager : MonoBehaviour
                 {
                     addht.Add(valueString, "");
                     // Each line is written as an initialiser entry with the version "1.0", an
-                    // empty translation slot and the source text.
-                    string str = "{\"1.0\",\"\",\"" + valueString + "\"},";
+                    // empty translation slot and the source text, escaped as a string literal.
+                    string str = "{\"1.0\",\"\",\"" + valueString.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"},";
                     WriteFile("E:/languageconfig.txt", str);
 
                 }

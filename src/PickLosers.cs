@@ -25,10 +25,10 @@ public class PickLosers : MonoBehaviour
 
     public IEnumerator PickOne()
     {
-        // The first pick comes after 4–6 s, and later picks every 7–11 s for as long as the
-        // coroutine runs.
+        // The first pick comes after 4–6 s, and later picks every 7–11 s while anyone is left
+        // to pick.
         yield return new WaitForSeconds(Random.Range(4f, 6f));
-        while (true)
+        while (transform.childCount > 0)
         {
             int r = Random.Range(0, transform.childCount);
             print("====transform.childCount====" + transform.childCount);
@@ -48,7 +48,7 @@ public class PickLosers : MonoBehaviour
         yield return new WaitForSeconds(Random.Range(14f, 20f));
         // The check uses <=, so WinnersCount 4 allows CountIndex 0 through 4, which is five
         // winners.
-        if (CountIndex <= WinnersCount)
+        if (CountIndex <= WinnersCount && transform.childCount > 0)
         {
             int r = Random.Range(0, transform.childCount);
             transform.GetChild(r).gameObject.GetComponent<Character_Gameplay_3>().Winner = true;
