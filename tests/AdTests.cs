@@ -15,7 +15,7 @@ public class AdTests : Play
     }
 
     [Fact]
-    public void J7_StartUpTakesLocaleAndStrategyShowsTheLogoAndBanners()
+    public void StartUpTakesLocaleAndStrategyShowsTheLogoAndBanners()
     {
         Engine.AdStrategy = 1;
         Launch(cn: true);
@@ -47,7 +47,7 @@ public class AdTests : Play
     }
 
     [Fact]
-    public void J8_OverseasShowsAnInterstitialEveryMinuteOnItsOwn()
+    public void OverseasShowsAnInterstitialEveryMinuteOnItsOwn()
     {
         Launch();
         Command("wait 59.5");
@@ -75,7 +75,7 @@ public class AdTests : Play
     }
 
     [Fact]
-    public void J9_RewardedVideoRewardsOnCompleteInBothForms()
+    public void RewardedVideoRewardsOnCompleteInBothForms()
     {
         Launch();
         bool rewarded = false;
@@ -123,7 +123,7 @@ public class AdTests : Play
     }
 
     [Fact]
-    public void J10_TimeoutsExitGameCentrePrivacyAndMoreGames()
+    public void TimeoutsExitGameCentrePrivacyAndMoreGames()
     {
         Launch();
         ADManager ad = ADManager._instance;
@@ -152,7 +152,7 @@ public class AdTests : Play
     }
 
     [Fact]
-    public void J11_AdButtonsHideWithAdsOffAndLoadingHidesAfterTwoSeconds()
+    public void AdButtonsHideWithAdsOffAndLoadingHidesAfterTwoSeconds()
     {
         Engine.AdStrategy = 0;
         Launch(cn: true);
@@ -164,7 +164,7 @@ public class AdTests : Play
     }
 
     [Fact]
-    public void J11_AnEnabledMenuShowsAnInterstitial()
+    public void AnEnabledMenuShowsAnInterstitial()
     {
         Launch();
         GameManager.a = 1;

@@ -9,7 +9,7 @@ using Random = UnityEngine.Random;
 public class RoundTests : Play
 {
     [Fact]
-    public void J1_RedLightIsWonByShootingEveryLoser()
+    public void RedLightIsWonByShootingEveryLoser()
     {
         Launch();
         Assert.Equal("won", PlayRound());
@@ -23,7 +23,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J2_MouseScopeRemovesTheRunnerUnderTheCrosshair()
+    public void MouseScopeRemovesTheRunnerUnderTheCrosshair()
     {
         Launch(mouse: true);
         Command("click start");
@@ -40,7 +40,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J3_GlassBridgeIsWonWhenARacerReachesTheFinish()
+    public void GlassBridgeIsWonWhenARacerReachesTheFinish()
     {
         Random.InitState(2);
         Launch(2);
@@ -56,7 +56,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J4_CrowdIsWonWhenEveryoneIsMarkedAndNoLoserLeft()
+    public void CrowdIsWonWhenEveryoneIsMarkedAndNoLoserLeft()
     {
         Launch(3);
         Assert.Equal("Gameplay3", Scene);
@@ -82,7 +82,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J5_SavedLevelPicksTheSceneAndTheVideoGoesOnToTheNextDay()
+    public void SavedLevelPicksTheSceneAndTheVideoGoesOnToTheNextDay()
     {
         PlayerPrefs.SetInt("Day", 1);
         Launch(3);
@@ -113,7 +113,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J6_FifthLoserShotShowsPerfectAndPausesUntilClosed()
+    public void FifthLoserShotShowsPerfectAndPausesUntilClosed()
     {
         ShootFiveLosers();
         Command("wait 1.1");
@@ -134,7 +134,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J15_FailedMenuShakesTheCameraAndReturnsIt()
+    public void FailedMenuShakesTheCameraAndReturnsIt()
     {
         Launch();
         Transform camera = Object.FindObjectOfType<Camera>().transform;
@@ -151,7 +151,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J16_MenuEffectsAreRemovedOnTime()
+    public void MenuEffectsAreRemovedOnTime()
     {
         Launch();
         Assert.Equal("won", PlayRound());

@@ -11,7 +11,7 @@ public class ToolTests : Play
     [Theory]
     [InlineData("zh_CN.UTF-8", "Title", "Title EN", "失败", "再试一次")]
     [InlineData("en_US.UTF-8", "Title EN", "Title", "Failed", "Try again")]
-    public void J12_MenusFollowTheDeviceLanguage(string lang, string shown, string hidden, string title, string button)
+    public void MenusFollowTheDeviceLanguage(string lang, string shown, string hidden, string title, string button)
     {
         Environment.SetEnvironmentVariable("LANG", lang);
         Launch();
@@ -25,7 +25,7 @@ public class ToolTests : Play
     }
 
     [Fact]
-    public void J13_TextsAreCollectedOnceWithoutNumbers()
+    public void TextsAreCollectedOnceWithoutNumbers()
     {
         Directory.CreateDirectory(Path.Combine(Folder(), "E:"));
         File.WriteAllText("E:/languageconfig.txt", "old\n");
@@ -43,7 +43,7 @@ public class ToolTests : Play
     }
 
     [Fact]
-    public void J14_ManifestToolRewritesTheManifestAndProjectSettings()
+    public void ManifestToolRewritesTheManifestAndProjectSettings()
     {
         Folder();
         string manifest = Path.Combine("Assets", "Plugins", "Android", "AndroidManifest.xml");
