@@ -119,9 +119,8 @@ public class ADManager : MonoBehaviour
         entergameCenter = transform.Find("Canvas").Find("ADTest").Find("gameCenterDialog").gameObject;
 
 
-        float h = Screen.height;
         float bh = banerobj.GetComponent<RectTransform>().rect.height;
-        banerobj.transform.position = new Vector3(banerobj.transform.position.x, 0 + bh / 2, banerobj.transform.position.z);
+        banerobj.transform.position = new Vector3(banerobj.transform.position.x, bh / 2, banerobj.transform.position.z);
 
 
         if (isGuoNei)
@@ -192,9 +191,7 @@ public class ADManager : MonoBehaviour
         List<System.Action> keys = new List<System.Action>(times.Keys);
         for (int i = 0; i < keys.Count; i++)
         {
-            System.Action k = keys[i];
-            float x = times[keys[i]];
-            times[k] -= Time.unscaledDeltaTime;
+            times[keys[i]] -= Time.unscaledDeltaTime;
             if (times[keys[i]] <= 0)
             {
                 times.Remove(keys[i]);

@@ -1,5 +1,5 @@
 // Stand-in for the game engine's player loop and services (messages, coroutines, Invoke, Destroy,
-// scene loading, Time, Input, Debug, PlayerPrefs, Application, Screen, SceneManagement). It is not
+// scene loading, Time, Input, Debug, PlayerPrefs, Application, SceneManagement). It is not
 // the engine: the host (example/, tests/) registers scenes and drives frames through Engine.
 using System;
 using System.Collections;
@@ -289,12 +289,6 @@ namespace UnityEngine
         /// <summary>From LANG: zh... is ChineseSimplified, anything else English.</summary>
         public static SystemLanguage systemLanguage =>
             (Environment.GetEnvironmentVariable("LANG") ?? "").StartsWith("zh") ? SystemLanguage.ChineseSimplified : SystemLanguage.English;
-    }
-
-    public static class Screen
-    {
-        public static int width => 1080;
-        public static int height => 1920;
     }
 }
 
