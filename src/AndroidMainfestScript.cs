@@ -29,9 +29,9 @@ public class AndroidMainfestScript
 
         return _instance;
     }
-    string fpath = Path.Combine(System.Environment.CurrentDirectory, "Assets", "Plugins", "Android", "AndroidManifest.xml");
+    string manifestPath = Path.Combine(System.Environment.CurrentDirectory, "Assets", "Plugins", "Android", "AndroidManifest.xml");
 
-    string fpath1 = Path.Combine(System.Environment.CurrentDirectory, "ProjectSettings", "ProjectSettings.asset");
+    string settingsPath = Path.Combine(System.Environment.CurrentDirectory, "ProjectSettings", "ProjectSettings.asset");
     public void Start()
     {
     }
@@ -47,69 +47,67 @@ public class AndroidMainfestScript
     {
         // Every manifest line containing the key gets the text between android:value=" and the
         // next quote replaced.
-        ReplaceValue(fpath, "Package_Name", "android:value=\"", "\"", packageName);
+        ReplaceValue(manifestPath, "Package_Name", "android:value=\"", "\"", packageName);
 
-        ReplaceValue(fpath, "UMENG_APPKEY", "android:value=\"", "\"", umentKey);
+        ReplaceValue(manifestPath, "UMENG_APPKEY", "android:value=\"", "\"", umentKey);
 
         if (islandscape)
         {
             // Replaces the first quoted value after the attribute name on each matching line.
-            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "landscape");
+            ReplaceValue(manifestPath, "android:screenOrientation", "\"", "\"", "landscape");
         }
         else
         {
-            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "portrait");
+            ReplaceValue(manifestPath, "android:screenOrientation", "\"", "\"", "portrait");
         }
     }
 
-    public void init_pkg_value1(string gamename, string company, string pacakagename)
+    public void init_pkg_value1(string gamename, string company, string packageName)
     {
         // Edits ProjectSettings.asset as text by replacing everything after ": " on matching
         // lines.
-        ReplaceValue1(fpath1, "companyName", ": ", company);
+        ReplaceValue1(settingsPath, "companyName", ": ", company);
 
-        ReplaceValue1(fpath1, "productName", ": ", gamename);
+        ReplaceValue1(settingsPath, "productName", ": ", gamename);
         // The leading spaces narrow the match to the indented per-platform entry.
-        ReplaceValue1(fpath1, "    Android:", ": ", pacakagename);
+        ReplaceValue1(settingsPath, "    Android:", ": ", packageName);
 
         // Version name and code are reset to 1.0 and 1 on every run.
-        ReplaceValue1(fpath1, "bundleVersion", ": ", "1.0");
+        ReplaceValue1(settingsPath, "bundleVersion", ": ", "1.0");
 
-        ReplaceValue1(fpath1, "AndroidBundleVersionCode", ": ", "1");
+        ReplaceValue1(settingsPath, "AndroidBundleVersionCode", ": ", "1");
     }
 
     ///  &lt;meta-data android:name="UMENG_APPKEY"
     ///     android:value = "YOUR_UMENG_APPKEY"/&gt;  
     ///   &lt;string name = "Take a test">Take a test&lt;/string&gt;  
-    public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpconent)
+    public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpcontent)
     {
-        MonoBehaviour.print(rpconent);
-        string path = fpath;
+        MonoBehaviour.print(rpcontent);
         // Does nothing if the file is missing; otherwise the whole file is read and written back.
-        if (File.Exists(path))
+        if (File.Exists(fpath))
         {
-            string[] lines = File.ReadAllLines(path);
+            string[] lines = File.ReadAllLines(fpath);
             for (int i = 0; i < lines.Length; i++)
             {
                 if (lines[i].Contains(bjStr))
                 {
-                    lines[i] = replace(lines[i], bjStr, bfStr, afStr, rpconent);
+                    lines[i] = replace(lines[i], bjStr, bfStr, afStr, rpcontent);
                 }
             }
-            File.WriteAllLines(path, lines);
+            File.WriteAllLines(fpath, lines);
         }
     }
 
 
 
-    public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpconent)
+    public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpcontent)
     {
-        MonoBehaviour.print(rpconent);
-        string path = fpath;
+        MonoBehaviour.print(rpcontent);
         string lastContainer = "";
-        if (File.Exists(path))
+        if (File.Exists(fpath))
         {
-            string[] lines = File.ReadAllLines(path);
+            string[] lines = File.ReadAllLines(fpath);
             for (int i = 0; i < lines.Length; i++)
             {
                 if (lines[i].Contains(bjStr))
@@ -126,13 +124,13 @@ public class AndroidMainfestScript
                         {
                             // String.Replace swaps every occurrence of the old value on the line,
                             // not only the part after the separator.
-                            lines[i] = lines[i].Replace(sp[1], rpconent);
+                            lines[i] = lines[i].Replace(sp[1], rpcontent);
                         }
                         else if (!sp[0].Trim().Equals("Android"))
                         {
                             if (lines[i] != "")
                             {
-                                lines[i] = lines[i].Replace(sp[1], rpconent);
+                                lines[i] = lines[i].Replace(sp[1], rpcontent);
                             }
                         }
                     }
@@ -142,7 +140,7 @@ public class AndroidMainfestScript
                 lastContainer = lines[i];
             }
 
-            File.WriteAllLines(path, lines);
+            File.WriteAllLines(fpath, lines);
         }
     }
 
@@ -152,7 +150,7 @@ public class AndroidMainfestScript
     /// Rebuilds the line as prefix, bjStr through bfStr, new value, then afStr and the rest; if any
     /// marker is missing IndexOf gives -1 and Substring throws.
     /// </summary>
-    public string replace(string totalStr, string bjStr, string bfStr, string afStr, string rpconent)
+    public string replace(string totalStr, string bjStr, string bfStr, string afStr, string rpcontent)
     {
         int startindex = totalStr.IndexOf(bjStr);
         string totalStrBf = totalStr.Substring(0, startindex);
@@ -162,10 +160,8 @@ public class AndroidMainfestScript
         string bfstr = topackage.Substring(0, startbfindx + bfStr.Length);
         string topackage1 = topackage.Substring(startbfindx + bfStr.Length, topackage.Length - (startbfindx + bfStr.Length));
         int startafindx = topackage1.IndexOf(afStr);
-        string packagename = topackage1.Substring(0, startafindx);
-        packagename = rpconent;
-        string resttstr = topackage1.Substring(startafindx, topackage1.Length - startafindx);
-        return totalStrBf + bfstr + packagename + resttstr;
+        string reststr = topackage1.Substring(startafindx, topackage1.Length - startafindx);
+        return totalStrBf + bfstr + rpcontent + reststr;
     }
 
 
