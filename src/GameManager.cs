@@ -47,9 +47,9 @@ public class GameManager : MonoBehaviour
     /// Shared by all three round managers. Each Start resets it to 0, and ShowMenu shows the
     /// interstitial only while it is 0, so there is at most one interstitial per scene load.
     /// </summary>
-    public static int a;
+    public static int menuInsertCount;
     int level;
-    int L;
+    int savedLevel;
 
     GameObject[] Racers;
 
@@ -62,11 +62,11 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt("LEVEL", 1);
         }
 
-        L = PlayerPrefs.GetInt("LEVEL");
+        savedLevel = PlayerPrefs.GetInt("LEVEL");
    
-        if (L != 1)
+        if (savedLevel != 1)
         {
-            SceneManager.LoadScene(L - 1);
+            SceneManager.LoadScene(savedLevel - 1);
         }
     }
 
@@ -75,8 +75,8 @@ public class GameManager : MonoBehaviour
     {
         level = PlayerPrefs.GetInt("LEVEL");
         print("level====" + level);
-        a = 0;
-        print("a====" + a);
+        menuInsertCount = 0;
+        print("menuInsertCount====" + menuInsertCount);
         eliminatedTarget = new GameObject("eliminate");
         // Day is stored zero-based. An unset key reads 0 and is shown as day 1.
         Day.text = "第 " + (PlayerPrefs.GetInt("Day") + 1).ToString() + "天";
@@ -115,10 +115,10 @@ public class GameManager : MonoBehaviour
         if (Failed)
         {
             FailedMenu.SetActive(true);
-            if (a == 0)
+            if (menuInsertCount == 0)
             {
                 ADManager._instance.showInsert();
-                a += 1;
+                menuInsertCount += 1;
             }
         }
         else
@@ -126,10 +126,10 @@ public class GameManager : MonoBehaviour
             SuccesMenu.SetActive(true);
             // Success saves the next level, using the value read in Start.
             PlayerPrefs.SetInt("LEVEL", level + 1);
-            if (a == 0)
+            if (menuInsertCount == 0)
             {
                 ADManager._instance.showInsert();
-                a += 1;
+                menuInsertCount += 1;
             }
         }
     }

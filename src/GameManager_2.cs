@@ -37,9 +37,9 @@ public class GameManager_2 : MonoBehaviour
         level = PlayerPrefs.GetInt("LEVEL");
         print("level===" + level);
         // Resets the shared counter so this scene gets its own single interstitial.
-        GameManager.a = 0;
+        GameManager.menuInsertCount = 0;
         Day.text = "第 " + (PlayerPrefs.GetInt("Day") + 1).ToString() + "天";
-        print("a====" + GameManager.a);
+        print("menuInsertCount====" + GameManager.menuInsertCount);
     }
 
 
@@ -62,20 +62,20 @@ public class GameManager_2 : MonoBehaviour
         if (Failed)
         {
             FailedMenu.SetActive(true);
-            if (GameManager.a == 0)
+            if (GameManager.menuInsertCount == 0)
             {
                 ADManager._instance.showInsert();
-                GameManager.a += 1;
+                GameManager.menuInsertCount += 1;
             }
         }
         else
         {
             PlayerPrefs.SetInt("LEVEL", level + 1);
             SuccesMenu.SetActive(true);
-            if (GameManager.a == 0)
+            if (GameManager.menuInsertCount == 0)
             {
                 ADManager._instance.showInsert();
-                GameManager.a += 1;
+                GameManager.menuInsertCount += 1;
             }
         }
     }

@@ -32,7 +32,7 @@ public class GameManager_3 : MonoBehaviour
     {
         level = PlayerPrefs.GetInt("LEVEL");
         print("level===" + level);
-        GameManager.a = 0;
+        GameManager.menuInsertCount = 0;
         Day.text = "第 " + (PlayerPrefs.GetInt("Day") + 1).ToString() + "天";
     }
 
@@ -58,10 +58,10 @@ public class GameManager_3 : MonoBehaviour
         if (Failed)
         {
             FailedMenu.SetActive(true);
-            if (GameManager.a == 0)
+            if (GameManager.menuInsertCount == 0)
             {
                 ADManager._instance.showInsert();
-                GameManager.a += 1;
+                GameManager.menuInsertCount += 1;
             }
         }
         else
@@ -69,10 +69,10 @@ public class GameManager_3 : MonoBehaviour
             // A win here resets LEVEL to 1, so the next launch stays in the first scene.
             PlayerPrefs.SetInt("LEVEL", 1);
             SuccesMenu.SetActive(true);
-            if (GameManager.a == 0)
+            if (GameManager.menuInsertCount == 0)
             {
                 ADManager._instance.showInsert();
-                GameManager.a += 1;
+                GameManager.menuInsertCount += 1;
             }
         }
     }

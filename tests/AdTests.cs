@@ -167,7 +167,7 @@ public class AdTests : Play
     public void AnEnabledMenuShowsAnInterstitial()
     {
         Launch();
-        GameManager.a = 1;
+        GameManager.menuInsertCount = 1;
         Miss();
         Command("wait 1.6");
         Assert.True(Shows("FailedMenu"));

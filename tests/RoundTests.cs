@@ -17,7 +17,7 @@ public class RoundTests : Play
         Assert.Contains(Program.Characters(), c => c.state == "finished");
         Assert.DoesNotContain(Program.Characters(), c => c.state == "loser" || c.state == "running");
         Assert.Equal(2, PlayerPrefs.GetInt("LEVEL"));
-        Assert.Equal(1, GameManager.a);
+        Assert.Equal(1, GameManager.menuInsertCount);
         Command("click next");
         Assert.Equal("Gameplay2", Scene);
     }
