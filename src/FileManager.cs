@@ -28,8 +28,7 @@ public class FileManager : MonoBehaviour
         Transform[] ts = gopart.transform.GetComponentsInChildren<Transform>(true);
         for (int i = 0; i < ts.Length; i++)
         {
-            Transform Trans = ts[i];
-            Text te = Trans.GetComponent<Text>();
+            Text te = ts[i].GetComponent<Text>();
             if (te)
             {
                 string valueString = te.text;

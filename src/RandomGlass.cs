@@ -37,11 +37,11 @@ public class RandomGlass : MonoBehaviour
         if (gameManager.GameStart && ShowIt)
         {
             rightGlass.GetComponent<Renderer>().material.color = Color.green;
-            StartCoroutine(TurnToTransoarent());
+            StartCoroutine(TurnToTransparent());
         }
     }
 
-    IEnumerator TurnToTransoarent()
+    IEnumerator TurnToTransparent()
     {
         yield return new WaitForSeconds(1);
         rightGlass.GetComponent<Renderer>().material.color = Color.white;
