@@ -313,11 +313,11 @@ public class ADManager : MonoBehaviour
     /// Delegate form; this replaces the pending success and failure handlers of any earlier
     /// request.
     /// </summary>
-    public void showVideo(System.Action action1, System.Action falsecb = null)
+    public void showVideo(System.Action action, System.Action falsecb = null)
     {
 
         adcallback = null;
-        action = action1;
+        this.action = action;
         this.falsecb = falsecb;
         if (ggtype == 0)
         {
