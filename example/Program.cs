@@ -126,7 +126,7 @@ public static class Program
     }
 
     static MonoBehaviour Round() =>
-        (MonoBehaviour)Object.FindObjectOfType<GameManager>() ?? (MonoBehaviour)Object.FindObjectOfType<GameManager_2>() ?? Object.FindObjectOfType<GameManager_3>();
+        Object.FindObjectOfType<GameManager>() ?? (MonoBehaviour)Object.FindObjectOfType<GameManager_2>() ?? Object.FindObjectOfType<GameManager_3>();
 
     /// <summary>The editor's SDK menu, on the files under the working folder.</summary>
     static string Manifest()

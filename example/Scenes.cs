@@ -123,7 +123,7 @@ public static class Scenes
     /// <summary>Wires a round's sniper script (FpsCamera, SniperGameplay_2, SniperController_3).</summary>
     static void Aim(Rig rig, dynamic sniper, dynamic gameManager)
     {
-        sniper.CharacterLayer = (LayerMask)(1 << CharacterLayer);
+        sniper.CharacterLayer = 1 << CharacterLayer;
         sniper.fixedtouch = rig.touch;
         sniper.Sniper = rig.sniper;
         sniper.Sensitivity = Sensitivity;
